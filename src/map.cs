@@ -124,6 +124,37 @@ namespace BspScanner
             public int[] Offset;
             public int[] Size;
             public string[] FileName;
+
+            public Index_Items(ref BinaryReader br, map hmap)
+            {
+                int count = hmap.index_header.TagCount;
+                Class = new string[count];
+                Ident = new int[count];
+                Offset = new int[count];
+                Size = new int[count];
+                FileName = new string[count];
+
+                // Entries are 16 bytes: class (stored reversed), ident, memory address, size.
+                br.BaseStream.Position = hmap.index_header.TagsOffset;
+                for (int i = 0; i < count; i++)
+                {
+                    char[] c = br.ReadChars(4);
+                    Array.Reverse(c);
+                    Class[i] = new string(c);
+                    Ident[i] = br.ReadInt32();
+                    Offset[i] = br.ReadInt32() - hmap.SecondaryMapMagic;
+                    Size[i] = br.ReadInt32();
+                }
+
+                // One NUL-terminated name a tag, in index order; an empty name stays null.
+                br.BaseStream.Position = hmap.map_header.FileNameOffset;
+                for (int i = 0; i < count; i++)
+                {
+                    char c;
+                    while ((c = br.ReadChar()) != 0)
+                        FileName[i] += c;
+                }
+            }
         }
 
         /// <summary>
@@ -151,6 +182,7 @@ namespace BspScanner
         public void PopulateTreeView(TreeView tv)
         {
             ArrayList added = new ArrayList();
+            tv.Nodes.Clear();
             //Populate Classes
             for (int i = 0; i < this.index_header.TagCount; i++)
                 if (!added.Contains(this.index_items.Class[i]))

@@ -51,6 +51,7 @@ namespace BspScanner
             // Writes through the map's shared writer, so the change lands in the open map file at
             // once.
             Map.bw.Write(meta);
+            Map.bw.Flush();
         }
 
         /// <summary>
