@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.IO;
 using System.Drawing;
+using BspScanner.Tag_Converter;
 
 namespace BspScanner
 {
@@ -123,7 +124,7 @@ namespace BspScanner
 
         private void btnCTH2Xbox_Click(object sender, EventArgs e)
         {
-            h2vMap.Close();
+            new TagConverter(selected_meta.Offset + h2vMap.SecondaryMapMagic, selected_meta).Show();
         }
 
         protected override void Dispose(bool disposing)

@@ -38,12 +38,11 @@ namespace BspScanner.Halo_2_Vista
         {
             for (int i = 0; i < lb.Items.Count; i++)
             {
-               // Parses the selected item, which must keep the "Reflex At {pos} Trans {t}" format:
+               // Parses each item, which must keep the "Reflex At {pos} Trans {t}" format:
                // field 2 is the position, field 4 the translation.
-               string[] info = lb.Text.Split(' ');
+               string[] info = lb.Items[i].ToString().Split(' ');
                 bw.BaseStream.Position = int.Parse(info[2]);
                 bw.Write(uint.Parse(info[4])+NewMagic);
-                lb.SelectedIndex += 1;
             }
         }
     }

@@ -95,6 +95,7 @@ namespace BspScanner.Tag_Converter
             this.btnRFList.TabIndex = 6;
             this.btnRFList.Text = "Remove From List";
             this.btnRFList.UseVisualStyleBackColor = true;
+            this.btnRFList.Click += new System.EventHandler(this.btnRFList_Click);
             // 
             // btnSaveMeta
             // 

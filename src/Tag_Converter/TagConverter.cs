@@ -60,17 +60,22 @@ namespace BspScanner.Tag_Converter
                 bw.Write(m.Size + 16);
                 bw.BaseStream.Position += 8;
                 bw.Write(0x73627370);
-                for (int i = 0; i < listBox1.Items.Count-1; i++)
+                for (int i = 0; i < listBox1.Items.Count; i++)
                 {
-                    string[] data = listBox1.Text.Split(' ');
+                    string[] data = listBox1.Items[i].ToString().Split(' ');
                     // Everything sits 16 bytes later in the file, so Trans 40 is written as 56 +
                     // new_magic at position + 16.
                     bw.BaseStream.Position = int.Parse(data[2]) + 16;
                     bw.Write(int.Parse(data[4]) + 16 + new_magic);
-                    listBox1.SelectedIndex += 1;
                 }
                 bw.Close();
             }
+        }
+
+        private void btnRFList_Click(object sender, EventArgs e)
+        {
+            if (listBox1.SelectedIndex != -1)
+                listBox1.Items.RemoveAt(listBox1.SelectedIndex);
         }
     }
 }
