@@ -53,7 +53,11 @@ namespace BspScanner
             OpenFileDialog ofd = new OpenFileDialog();
             if (ofd.ShowDialog() == DialogResult.OK)
             {
-                // Opening another map replaces the reference without closing the previous one.
+                // The previous map is closed first, so the same map can be opened again; its picked
+                // tag goes with it.
+                if (h2vMap != null)
+                    h2vMap.Close();
+                selected_meta = null;
                 h2vMap = new map(ofd.FileName);
                 h2vMap.PopulateTreeView(treeView1);
 
@@ -87,6 +91,7 @@ namespace BspScanner
 
         private void btnExtractMeta_Click(object sender, EventArgs e)
         {
+            if (selected_meta == null) return;
             SaveFileDialog sfd = new SaveFileDialog();
             // The class name serves as both the filter label and the extension, so a tag of class
             // X saves as "*.X".
@@ -95,14 +100,21 @@ namespace BspScanner
             {
                 FileStream fs = new FileStream(sfd.FileName, FileMode.Create);
                 BinaryWriter bw = new BinaryWriter(fs);
-                bw.Write(selected_meta.ms.ToArray());
-                fs.Close();
-                bw.Close();
+                try
+                {
+                    bw.Write(selected_meta.ms.ToArray());
+                }
+                finally
+                {
+                    fs.Close();
+                    bw.Close();
+                }
             }
         }
 
         private void btnInjectMeta_Click(object sender, EventArgs e)
         {
+            if (selected_meta == null) return;
             OpenFileDialog ofd = new OpenFileDialog();
             if (ofd.ShowDialog() == DialogResult.OK)
             {
@@ -113,17 +125,25 @@ namespace BspScanner
                 br.BaseStream.Position = 0;
 
                 byte[] meta = br.ReadBytes((int)fs.Length);
-
-                // Bytes go straight to the tag's offset with no length check against the tag size,
-                // so a longer file writes into the data that follows.
-                selected_meta.inject(meta);
                 fs.Close();
                 br.Close();
+
+                // Bytes go straight to the tag's offset; a file longer than the tag is refused, so
+                // the data that follows stays as it is.
+                try
+                {
+                    selected_meta.inject(meta);
+                }
+                catch (ArgumentException ex)
+                {
+                    MessageBox.Show(ex.Message);
+                }
             }
         }
 
         private void btnCTH2Xbox_Click(object sender, EventArgs e)
         {
+            if (selected_meta == null) return;
             new TagConverter(selected_meta.Offset + h2vMap.SecondaryMapMagic, selected_meta).Show();
         }
 

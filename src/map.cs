@@ -33,10 +33,18 @@ namespace BspScanner
         {
             this.map_location = filename;
             this.Open(Map_Type.Internal);
-            map_header = new Map_Header(ref br, this);
-            // Needs map_header.IndexHeader, so Map_Header must be read first.
-            index_header = new Index_Header(ref br, this);
-            index_items = new Index_Items(ref br, this);
+            try
+            {
+                map_header = new Map_Header(ref br, this);
+                // Needs map_header.IndexHeader, so Map_Header must be read first.
+                index_header = new Index_Header(ref br, this);
+                index_items = new Index_Items(ref br, this);
+            }
+            catch
+            {
+                Close();
+                throw;
+            }
         }
 
         public void Open(Map_Type type)

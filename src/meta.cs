@@ -47,6 +47,8 @@ namespace BspScanner
 
         public void inject(byte[] meta)
         {
+            if (meta.Length > Size)
+                throw new ArgumentException("The meta is " + meta.Length + " bytes, more than the tag's " + Size + "; nothing was injected.");
             Map.bw.BaseStream.Position = Offset;
             // Writes through the map's shared writer, so the change lands in the open map file at
             // once.

@@ -25,6 +25,10 @@ namespace BspScanner.Tests
             TreeView tree = (TreeView)form.Controls.Find("treeView1", true)[0];
             form.h2vMap = h2vMap;
             h2vMap.PopulateTreeView(tree);
+            // With no tag picked, Extract Meta and the convert button do nothing.
+            ((Button)form.Controls.Find("btnExtractMeta", true)[0]).PerformClick();
+            ((Button)form.Controls.Find("btnCTH2Xbox", true)[0]).PerformClick();
+            Assert.Empty(Application.OpenForms.OfType<TagConverter>());
             tree.SelectedNode = tree.Nodes[0].Nodes[0];
             ((Button)form.Controls.Find("btnCTH2Xbox", true)[0]).PerformClick();
 

@@ -67,18 +67,20 @@ namespace BspScanner.Tests
             string path = WriteMap();
             map h2vMap = new map(path);
             meta selected_meta = new meta(h2vMap.findIndexNumber("bitm", "tex"), h2vMap);
+            // Longer than the tag: refused, so the next tag's bytes stay.
+            Assert.Throws<System.ArgumentException>(() => selected_meta.inject(new byte[] { 7, 7, 7, 7, 7, 7, 7, 7, 7, 7, 7, 7 }));
             byte[] injected = { 9, 9, 9, 9, 8, 8, 8, 8 };
             selected_meta.inject(injected);
 
             // Read while the map is still open: the bytes land in the file at once.
-            byte[] file = new byte[8];
+            byte[] file = new byte[12];
             using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 fs.Position = TestMap.DataStart + 1024;
-                fs.Read(file, 0, 8);
+                fs.Read(file, 0, 12);
             }
             h2vMap.Close();
-            Assert.Equal(injected, file);
+            Assert.Equal(injected.Concat(new byte[4]), file);
         }
 
         [Fact]

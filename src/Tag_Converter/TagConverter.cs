@@ -47,28 +47,40 @@ namespace BspScanner.Tag_Converter
         private void btnSaveMeta_Click(object sender, EventArgs e)
         {
             new_magic = unchecked((int)0x800AB000);
+            // A value in the New Magic box, written like the Original Magic, replaces the usual one.
+            if (txtNewMagic.Text != "" && !int.TryParse(txtNewMagic.Text, out new_magic))
+            {
+                MessageBox.Show("New Magic must be a whole number, written like the Original Magic.");
+                return;
+            }
             SaveFileDialog sfd = new SaveFileDialog();
             if (sfd.ShowDialog() == DialogResult.OK)
             {
                 FileStream fs = new FileStream(sfd.FileName, FileMode.Create);
                 BinaryWriter bw = new BinaryWriter(fs);
-                byte[] b = new byte[16];
-                bw.Write(b);
-                bw.Write(m.ms.ToArray());
-                // Header: total length (meta plus 16) at 0, then a fixed value at 12.
-                bw.BaseStream.Position = 0;
-                bw.Write(m.Size + 16);
-                bw.BaseStream.Position += 8;
-                bw.Write(0x73627370);
-                for (int i = 0; i < listBox1.Items.Count; i++)
+                try
                 {
-                    string[] data = listBox1.Items[i].ToString().Split(' ');
-                    // Everything sits 16 bytes later in the file, so Trans 40 is written as 56 +
-                    // new_magic at position + 16.
-                    bw.BaseStream.Position = int.Parse(data[2]) + 16;
-                    bw.Write(int.Parse(data[4]) + 16 + new_magic);
+                    byte[] b = new byte[16];
+                    bw.Write(b);
+                    bw.Write(m.ms.ToArray());
+                    // Header: total length (meta plus 16) at 0, then a fixed value at 12.
+                    bw.BaseStream.Position = 0;
+                    bw.Write(m.Size + 16);
+                    bw.BaseStream.Position += 8;
+                    bw.Write(0x73627370);
+                    for (int i = 0; i < listBox1.Items.Count; i++)
+                    {
+                        string[] data = listBox1.Items[i].ToString().Split(' ');
+                        // Everything sits 16 bytes later in the file, so Trans 40 is written as 56 +
+                        // new_magic at position + 16.
+                        bw.BaseStream.Position = int.Parse(data[2]) + 16;
+                        bw.Write(int.Parse(data[4]) + 16 + new_magic);
+                    }
                 }
-                bw.Close();
+                finally
+                {
+                    bw.Close();
+                }
             }
         }
 
