@@ -102,17 +102,17 @@ namespace BspScanner
 
         public class Index_Header
         {
-            public int Contstant;
+            public int Constant;
             public int TagsOffset;
             public int TagCount;
 
             public Index_Header(ref BinaryReader br, map hmap)
             {
                 br.BaseStream.Position = hmap.map_header.IndexHeader;
-                Contstant = br.ReadInt32();
+                Constant = br.ReadInt32();
                 // Example: constant 5000 with the index header at 2000 gives MapMagic 5000 - 2032
                 // = 2968.
-                hmap.MapMagic = Contstant - (hmap.map_header.IndexHeader + 32);
+                hmap.MapMagic = Constant - (hmap.map_header.IndexHeader + 32);
                 br.BaseStream.Position += 4;
                 // Stored relative to the index header; adding IndexHeader makes it a file offset.
                 TagsOffset = br.ReadInt32() + hmap.map_header.IndexHeader;
