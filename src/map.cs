@@ -202,8 +202,7 @@ namespace BspScanner
                         // Tags with a null name get no node, so a class can end up empty.
                         if ((this.index_items.Class[j] == this.index_items.Class[i]) && (this.index_items.FileName[j] != null))
                         {
-                            TreeNode newnode = new TreeNode(this.index_items.FileName[j]);
-                            topnode.Nodes.Add(newnode);
+                            topnode.Nodes.Add(new TreeNode(this.index_items.FileName[j]));
                         }
                     }
                     tv.Nodes.Add(topnode);

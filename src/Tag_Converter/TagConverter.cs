@@ -60,8 +60,7 @@ namespace BspScanner.Tag_Converter
                 BinaryWriter bw = new BinaryWriter(fs);
                 try
                 {
-                    byte[] b = new byte[16];
-                    bw.Write(b);
+                    bw.Write(new byte[16]);
                     bw.Write(m.ms.ToArray());
                     // Header: total length (meta plus 16) at 0, then a fixed value at 12.
                     bw.BaseStream.Position = 0;

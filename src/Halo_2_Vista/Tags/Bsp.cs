@@ -49,8 +49,7 @@ namespace BspScanner.Halo_2_Vista.Tags
                     // skipped.
                     if(x!=-1)
                     {
-                        string data = "["+hmap.index_items.Class[x]+"]"+hmap.index_items.FileName[x];
-                        ID.Add(data);
+                        ID.Add("["+hmap.index_items.Class[x]+"]"+hmap.index_items.FileName[x]);
                     }
                 }
             }
